@@ -846,11 +846,10 @@ public class k_ai1 : MonoBehaviour {
 		score_scal=new Vector3(0.4f,0.3f,0.4f);
 		score_color=1;
 		sc=tensu.ToString();
-	// The score always grows by score.s_tuch and shows that same amount; the tensu argument only
-	// builds the sc string, which i_score does not display.
-	score.score_point = score.score_point+ score.s_tuch;
+	// The score grows by tensu, the amount that the "+" text shows.
+	score.score_point = score.score_point+ tensu;
 				PlayerPrefs.SetInt("score_point",score.score_point);
-		i_score(score.s_tuch,sc,score_scal,score_color);
+		i_score(tensu,sc,score_scal,score_color);
 	
 	}
 	

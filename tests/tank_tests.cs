@@ -168,6 +168,7 @@ public class tank_tests {
 		k1.tach(point1);
 		Assert.Equal(k1.eff_pos.transform.position, newest("hart_eff").transform.position);
 		Assert.Equal("+3", newest("score_text").GetComponent<TextMesh>().text);
+		Assert.Equal(3, s.score_point);
 		// k_2 answers faster.
 		Vector3 point2 = k2.transform.position + offset;
 		k2.tach(point2);
@@ -227,6 +228,8 @@ public class tank_tests {
 		assert_colour(k1.mat1.GetComponent<Renderer>().material.color, 0.45f, 0.35f, 0.35f);
 		Assert.Equal(75, PlayerPrefs.GetInt("manpuku_dosu", 0));
 		Assert.Equal("+10", newest("score_text").GetComponent<TextMesh>().text);
+		Assert.Equal(10, s.score_point);
+		Assert.Equal(10, PlayerPrefs.GetInt("score_point", 0));
 	}
 
 	[Theory]
