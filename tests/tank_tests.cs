@@ -30,13 +30,12 @@ public class tank_tests {
 
 	/// <summary>Drops a piece of food away from the player, lets it start chasing, then puts the
 	/// piece on it.</summary>
-	GameObject feed(string colour) {
+	void feed(string colour) {
 		Engine.Run(0.5f);
 		GameObject food = tank.esa(colour, new Vector3(0, 3.5f, -9.6f));
 		Engine.Step();
 		food.transform.position = k1.transform.position;
 		Engine.Step();
-		return food;
 	}
 
 	static float facing(Transform t, Vector3 point) {
