@@ -96,7 +96,7 @@ namespace UnityEngine {
 		}
 
 		public Coroutine StartCoroutine(string method, object value = null) {
-			Engine.resume(new Engine.routine { behaviour = this, steps = (IEnumerator)send(method, value) });
+			Engine.resume(new Engine.Routine { behaviour = this, steps = (IEnumerator)send(method, value) });
 			return new Coroutine();
 		}
 
@@ -120,12 +120,12 @@ namespace UnityEngine {
 		static long frame;
 		internal static readonly List<GameObject> scene = new List<GameObject>();
 		internal static readonly List<(MonoBehaviour behaviour, string method, double due)> invokes = new List<(MonoBehaviour, string, double)>();
-		static readonly List<routine> routines = new List<routine>();
+		static readonly List<Routine> routines = new List<Routine>();
 		internal static readonly List<Object> doomed = new List<Object>();
 		static HashSet<(SphereCollider, SphereCollider)> touching = new HashSet<(SphereCollider, SphereCollider)>();
 		const double early = 1e-6;
 
-		internal class routine {
+		internal class Routine {
 			internal MonoBehaviour behaviour;
 			internal IEnumerator steps;
 			internal long wake_frame;
@@ -162,7 +162,7 @@ namespace UnityEngine {
 			foreach (MonoBehaviour behaviour in running) behaviour.send("Update");
 			now += frame_time;
 			fire_invokes();
-			foreach (routine waiting in routines.Where(r => r.wake_frame < frame && r.wake_time <= now + early).ToList()) {
+			foreach (Routine waiting in routines.Where(r => r.wake_frame < frame && r.wake_time <= now + early).ToList()) {
 				routines.Remove(waiting);
 				resume(waiting);
 			}
@@ -183,7 +183,7 @@ namespace UnityEngine {
 		}
 
 		/// <summary>Runs a coroutine to its next yield: 0 or null waits a frame, WaitForSeconds its seconds.</summary>
-		internal static void resume(routine running) {
+		internal static void resume(Routine running) {
 			if (!running.steps.MoveNext()) return;
 			running.wake_frame = frame;
 			running.wake_time = now + ((running.steps.Current as WaitForSeconds)?.seconds ?? 0);
