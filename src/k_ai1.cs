@@ -235,11 +235,11 @@ public class k_ai1 : MonoBehaviour {
 			}
 			}
 		}
-		// One pending food item per call switches to chase mode; the bust_on guard stops it
-		// re-entering every frame.
+		// One pending food item per call switches the player to chase mode; the bust_on guard
+		// stops it re-entering every frame.
 		if(haichi.bust_on_h>0){
 		
-			if(!bust_on){
+			if(!bust_on&&transform.tag=="Player"){
 				bust_on=true;
 			
 			shibou=3;
@@ -291,6 +291,7 @@ public class k_ai1 : MonoBehaviour {
 		CancelInvoke("k_move_f2");
 		
 		tach_modo=false;
+		moveon=false;
 
 		k_move=1;
 		rot_start=0;

@@ -188,9 +188,12 @@ public class tank_tests {
 		k1.tach(new Vector3());
 		h.bust_on_h = 1;
 		Engine.Step();
-		k2.tach(new Vector3());
+		k1.tach(new Vector3());
 		Assert.Equal(0, s.score_point);
-		Assert.Single(GameObject.FindGameObjectsWithTag("hart_eff"));
+		// k_2 never chases, so it still answers.
+		k2.tach(new Vector3());
+		Assert.Equal(1, s.score_point);
+		Assert.Equal(2, GameObject.FindGameObjectsWithTag("hart_eff").Length);
 	}
 
 	[Fact]
@@ -293,8 +296,12 @@ public class tank_tests {
 
 	[Fact]
 	public void hungry_player_drifts_upside_down_rising_then_sinking_and_food_revives_it() {
+		// It wanders first.
+		k1.suisou_ire();
+		Engine.Run(5);
 		s.manpuku_dosu = 5;
-		float start = k1.transform.position.y;
+		Vector3 start_at = k1.transform.position;
+		float start = start_at.y;
 		Engine.Run(4);
 		float top = k1.transform.position.y;
 		Assert.True(top > start + 0.3f);
@@ -302,6 +309,8 @@ public class tank_tests {
 		Assert.True(k1.transform.position.y < top - 0.3f);
 		Assert.True((k1.transform.rotation * Vector3.up).y < -0.9f);
 		Assert.True(k1.transform.forward.x < -0.9f);
+		Assert.Equal(start_at.x, k1.transform.position.x, 0.05);
+		Assert.Equal(start_at.z, k1.transform.position.z, 0.05);
 		feed("red");
 		Engine.Run(1);
 		Assert.Equal(0, k1.shibou);
