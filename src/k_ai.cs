@@ -41,12 +41,12 @@ public class k_ai : MonoBehaviour {
 		if (walking_rot==1){
 		//テクスチャが後ろに行ったら向きを変えるが、
 		//そのままだと１フレームで向き変わるのでSlerpで回転中を作ってる
-		Vector3 SlerpLerp3= Quaternion.LookRotation(target_pos - transform.position).eulerAngles;
+		Vector3 look_angles= Quaternion.LookRotation(target_pos - transform.position).eulerAngles;
 		// Slerp with deltaTime times 2 moves only part of the way each step, so the turn spreads
 		// over several frames instead of snapping.
 		transform.rotation = Quaternion.Slerp(
 		transform.rotation,
-		Quaternion.Euler(SlerpLerp3),
+		Quaternion.Euler(look_angles),
 		Time.deltaTime * 2
 		);
 		}

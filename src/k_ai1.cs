@@ -495,10 +495,10 @@ public class k_ai1 : MonoBehaviour {
 		
 		
 		
-		Vector3 SlerpLerp2= Quaternion.LookRotation(target_pos - transform.position).eulerAngles;
+		Vector3 look_angles= Quaternion.LookRotation(target_pos - transform.position).eulerAngles;
 		transform.rotation = Quaternion.Slerp(
       	transform.rotation,
-      	Quaternion.Euler(SlerpLerp2),
+      	Quaternion.Euler(look_angles),
       	Time.deltaTime * tuch_r
     	);
 		
@@ -514,10 +514,10 @@ public class k_ai1 : MonoBehaviour {
 		if(rot_start==1){
 		//テクスチャが後ろに行ったら向きを変えるが、
 		//そのままだと１フレームで向き変わるのでSlerpで回転中を作ってる
-		Vector3 SlerpLerp= Quaternion.LookRotation(target_pos - transform.position).eulerAngles;
+		Vector3 look_angles= Quaternion.LookRotation(target_pos - transform.position).eulerAngles;
 		transform.rotation = Quaternion.Slerp(
       	transform.rotation,
-      	Quaternion.Euler(SlerpLerp),
+      	Quaternion.Euler(look_angles),
       	Time.deltaTime * r_ran_pw
     	);
 		}
