@@ -770,10 +770,9 @@ public class k_ai1 : MonoBehaviour {
 		rb.AddTorque(ran_torqx,ran_torqy,ran_torqz);
 		Invoke("suisou_ire2",0.7f);
 		//
-		GameObject eff4_1;
-		eff4_1 = (GameObject)Instantiate(start_eff);
-		eff4_1.transform.position = transform.position;
-		eff4_1.transform.parent = transform;
+		GameObject eff = Instantiate(start_eff);
+		eff.transform.position = transform.position;
+		eff.transform.parent = transform;
 		Invoke("tru_col",2.0f);
 	}
 	
@@ -809,11 +808,10 @@ public class k_ai1 : MonoBehaviour {
 		// Touches are ignored while drifting or chasing food.
 		if(shibou==0&&!bust_on){
 			tru_col();
-			GameObject eff4_1;
-			eff4_1 = (GameObject)Instantiate(hart_eff);
-			eff4_1.transform.position = eff_pos.transform.position;
+			GameObject eff = Instantiate(hart_eff);
+			eff.transform.position = eff_pos.transform.position;
 			score_txet(score.s_tuch);
-			target_pos = new Vector3(pos.x,pos.y,pos.z); 
+			target_pos = pos;
 			tach_modo=true;
 			CancelInvoke("tach_modo_end");
 			Invoke("tach_modo_end",3f);
