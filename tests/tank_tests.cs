@@ -7,7 +7,7 @@ using Xunit;
 // The stand-in engine has one scene, so the tests run one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>The jobs of the tank, played in the scene that the start builds.</summary>
+/// <summary>What the tank does, played in the scene that the start builds.</summary>
 public class tank_tests {
 	score s;
 	haichi h;
